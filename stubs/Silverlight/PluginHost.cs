@@ -34,7 +34,7 @@ namespace Silverlight
 
         private readonly Application application;
         private readonly string directory;
-        private readonly Dictionary<FrameworkElement, (double, double)> sizes = new Dictionary<FrameworkElement, (double, double)>();
+        private Dictionary<FrameworkElement, (double, double)> sizes = new Dictionary<FrameworkElement, (double, double)>();
 
         /// <summary>True once an exception was left unhandled: the plug-in has stopped.</summary>
         public bool Stopped { get; private set; }
@@ -115,13 +115,10 @@ namespace Silverlight
         private void Deliver(Action raise)
         {
             Guard(raise);
-            foreach (var element in Root?.Tree().ToList() ?? new List<FrameworkElement>())
-            {
-                var size = (element.ActualWidth, element.ActualHeight);
-                if (sizes.TryGetValue(element, out var before) && before == size) continue;
-                sizes[element] = size;
-                Guard(element.RaiseSizeChanged);
-            }
+            var now = Root?.Tree().ToDictionary(e => e, e => (e.ActualWidth, e.ActualHeight)) ?? new Dictionary<FrameworkElement, (double, double)>();
+            foreach (var (element, size) in now)
+                if (!sizes.TryGetValue(element, out var before) || before != size) Guard(element.RaiseSizeChanged);
+            sizes = now;
             var queued = Deployment.Current.Dispatcher.Queued;
             while (queued.Count > 0) Guard(queued.Dequeue());
             if (!Stopped) Print();
