@@ -88,6 +88,7 @@ namespace YAOSXDockWannabe
             // mouse hits, so MouseLeave fires only on leaving the whole dock.
             Dock.Background = new SolidColorBrush(transparent);
             Dock.SizeChanged += OnSizeChanged;
+            LayoutRoot.SizeChanged += OnSizeChanged;
             LoadImages();
             Color background = new Color()
             {

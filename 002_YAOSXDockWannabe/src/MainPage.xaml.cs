@@ -150,6 +150,7 @@ namespace YAOSXDockWannabe
             Dock.Background = new SolidColorBrush(c);
 
             Dock.SizeChanged += OnSizeChanged;
+            LayoutRoot.SizeChanged += OnSizeChanged;
             LoadImages();
 
             
@@ -410,7 +411,7 @@ namespace YAOSXDockWannabe
         private void OnSizeChanged(object sender, SizeChangedEventArgs e)
         {
             // Clipping LayoutRoot to its own bounds cuts off magnified buttons that would spill
-            // past its edges. The clip is rebuilt whenever the dock's size changes.
+            // past its edges. The clip is rebuilt whenever the dock's or the root's size changes.
             RectangleGeometry geometry = new RectangleGeometry();
             geometry.Rect = new Rect(0, 0, LayoutRoot.ActualWidth, LayoutRoot.ActualHeight);
             LayoutRoot.Clip = geometry;

@@ -125,9 +125,14 @@ namespace YAOSXDockWannabe.Tests
         [Fact]
         public void ResizeClipsTheRootGridToItsSize()
         {
+            // The dock keeps the size its buttons give it, and the page's next resize leaves it so.
+            Dock.Width = 480;
+            Dock.Height = 144;
             host.Run("size 600 400");
             var layoutRoot = (Grid)page.FindName("LayoutRoot");
             Assert.Equal(new Rect(0, 0, 600, 400), ((RectangleGeometry)layoutRoot.Clip).Rect);
+            host.Run("size 1000 700");
+            Assert.Equal(new Rect(0, 0, 1000, 700), ((RectangleGeometry)layoutRoot.Clip).Rect);
         }
 
         [Fact]
