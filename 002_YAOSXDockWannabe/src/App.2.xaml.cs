@@ -46,9 +46,10 @@ namespace YAOSXDockWannabe
             try
             {   
                 string message = e.ExceptionObject.Message + e.ExceptionObject.StackTrace;
-                // Double quotes and line breaks would end the JavaScript string literal built
-                // below, so they are turned into a single quote and a literal \n.
-                message = message.Replace('"', '\'').Replace("\r\n", @"\n");
+                // Backslashes, double quotes and line breaks would break the JavaScript string
+                // literal built below, so backslashes are doubled first, and the others are turned
+                // into a single quote and a literal \n.
+                message = message.Replace("\\", "\\\\").Replace('"', '\'').Replace("\r\n", @"\n").Replace("\r", @"\n").Replace("\n", @"\n");
                  
                 // The script call can itself throw, for example when HTML access is not allowed;
                 // the empty catch keeps that from raising a second unhandled error.
