@@ -44,16 +44,16 @@ namespace YAOSXDockWannabe
             InitializeComponent();
             this.InitializeDock();
 
-            int inc = 0;
+            int imageNumber = 0;
             for (int i = 0; i < 10; i++)
             {
                 var image = new Image();
 
                 // Cycles 1 to 7, so ten icons load image1 to image7 and then image1 to image3.
-                inc++;
-                if (inc > 7) inc = 1;
+                imageNumber++;
+                if (imageNumber > 7) imageNumber = 1;
 
-                var uri = new Uri(String.Format("images/image{0}.png", inc), UriKind.Relative);
+                var uri = new Uri(String.Format("images/image{0}.png", imageNumber), UriKind.Relative);
 
                 image.Source = new System.Windows.Media.Imaging.BitmapImage(uri);
                 this.DockImages.Children.Add(image);
@@ -77,7 +77,7 @@ namespace YAOSXDockWannabe
             var tempColor = new Color();
             tempColor.A = 0;
             // The chained assignment sets R, G and B to 255 together.
-            var dockBackgrColor = tempColor.R = tempColor.G = tempColor.B = 255;
+            tempColor.R = tempColor.G = tempColor.B = 255;
             // Transparent white gives the canvas a brush that shows nothing. ZIndex 1 draws the
             // icons above the background rectangle at 0.
             this.DockImages.Background = new SolidColorBrush(tempColor);
@@ -85,14 +85,14 @@ namespace YAOSXDockWannabe
 
             tempColor = new Color();
             tempColor.A = 255;
-            dockBackgrColor = tempColor.R = tempColor.G = tempColor.B = 128;
+            tempColor.R = tempColor.G = tempColor.B = 128;
             this.DockBackground.Fill = new SolidColorBrush(tempColor);
             this.DockBackground.Opacity = 0.3;
             this.DockBackground.SetValue(Canvas.ZIndexProperty, 0);
 
             tempColor = new Color();
             tempColor.A = 255;
-            dockBackgrColor = tempColor.R = tempColor.G = tempColor.B = 232;
+            tempColor.R = tempColor.G = tempColor.B = 232;
             this.DockBackground.Stroke = new SolidColorBrush(tempColor);
             this.DockBackground.StrokeThickness = 2;
         }
@@ -132,17 +132,15 @@ namespace YAOSXDockWannabe
         private void RerenderDockWithMouseIn(int index) {
             this.LayoutRootClipRectangleGeometry.Rect = new Rect(0, 0, this.LayoutRoot.ActualWidth, this.LayoutRoot.ActualHeight);
 
-            int inc = 0;
-            var children = this.DockImages.Children;
+            int imageIndex = 0;
 
             double totalDistanceImages = 0;
             double maxWidthHeight = this.DefaultWidthHeight;
-            inc = 0;
-            foreach (Image image in children) {
+            foreach (Image image in this.DockImages.Children) {
                 // The distance in positions from the nearest icon picks the size. Distance 0 uses
                 // ScaleMultipliers[0], 1 to 3 use the matching entry, and anything beyond 3 gets
                 // the default size. With index 4 and the defaults, icon 2 becomes 24 * 2 = 48.
-                int sideFactor = Math.Abs(inc - index);
+                int sideFactor = Math.Abs(imageIndex - index);
                 if (sideFactor > 3) {
                     image.Height = this.DefaultWidthHeight;
                     image.Width = this.DefaultWidthHeight;
@@ -169,7 +167,7 @@ namespace YAOSXDockWannabe
                     }
                 }
 
-                inc++;
+                imageIndex++;
                 // Extent along the dock's axis, each icon plus DoubleMargin. With ten icons at 24
                 // that is 320.
                 totalDistanceImages += (this.Orientation == DockOrientation.Bottom ? image.Width : image.Height) + this.DoubleMargin;
@@ -230,10 +228,8 @@ namespace YAOSXDockWannabe
         /// the side orientations give 48 by 352.
         /// </summary>
         private void RerenderDockToInitialState() {
-            var children = this.DockImages.Children;
-
             double totalDistanceImages = 0;
-            foreach (Image image in children) {
+            foreach (Image image in this.DockImages.Children) {
                 image.Height = this.DefaultWidthHeight;
                 image.Width = this.DefaultWidthHeight;
 
@@ -303,9 +299,8 @@ namespace YAOSXDockWannabe
             int minDistanceImageIndex = Int32.MinValue;
             if (isInsideDock) {
                 double currentDistance = 0;
-                int inc = 0;
-                var children = this.DockImages.Children;
-                foreach (Image image in children) {
+                int imageIndex = 0;
+                foreach (Image image in this.DockImages.Children) {
                     var currentTransform = image.TransformToVisual(Application.Current.RootVisual);
                     var currentPosition = currentTransform.Transform(new System.Windows.Point(0, 0));
 
@@ -317,10 +312,10 @@ namespace YAOSXDockWannabe
                     if (currentDistance < minDistance) {
                         minDistance = currentDistance;
                         minDistanceImage = image;
-                        minDistanceImageIndex = inc;
+                        minDistanceImageIndex = imageIndex;
                     }
 
-                    inc++;
+                    imageIndex++;
                 }
 
                 // This is null only when the canvas has no icons, and then nothing is re-rendered.
