@@ -96,19 +96,18 @@ namespace YAOSXDockWannabe
             // over its whole square, not only where the image is opaque.
             Color c = new Color();
             c.A = 0;
-            byte b = 255;
-            c.B = c.G = c.R = b;
+            c.B = c.G = c.R = 255;
 
-            int ix = 0;
+            int imageNumber = 0;
             for (int i = 0; i < 10; i++)
             {
 
                 Image image = new Image();
-                // ix cycles 1 to 7, so the ten buttons show image1 to image7, then image1 to
-                // image3.
-                ix++;
-                if (ix > 7) ix = 1;
-                Uri uri = new Uri(string.Format("images/image{0}.png", ix), UriKind.Relative);
+                // imageNumber cycles 1 to 7, so the ten buttons show image1 to image7, then image1
+                // to image3.
+                imageNumber++;
+                if (imageNumber > 7) imageNumber = 1;
+                Uri uri = new Uri(string.Format("images/image{0}.png", imageNumber), UriKind.Relative);
                 image.Source = new System.Windows.Media.Imaging.BitmapImage(uri);
 
                 Button button = new Button();
@@ -131,8 +130,7 @@ namespace YAOSXDockWannabe
             /// Color
             Color c = new Color();
             c.A = 0;
-            byte b = 255;
-            c.B = c.G = c.R = b;
+            c.B = c.G = c.R = 255;
 
 
             DockBackgroundStrokeThickness = 1;
@@ -236,10 +234,10 @@ namespace YAOSXDockWannabe
                     DockBackground.Opacity = 0.3;
                     break;
             }
-            // buttonIndex stays 0, so every button shares the single row (bottom) or column
+            // sharedTrackIndex stays 0, so every button shares the single row (bottom) or column
             // (sides). index counts buttons only, because the background rectangle is skipped
             // before the increment, and it becomes each button's position along the dock.
-            int buttonIndex = 0, 
+            int sharedTrackIndex = 0, 
                 index = 0;          
             foreach (var child in Dock.Children)
             {
@@ -249,19 +247,19 @@ namespace YAOSXDockWannabe
                     continue;
                 }
 
-                Button chd = (Button)child;
+                Button button = (Button)child;
 
                 // Every button starts square at the default size. Magnification only comes with a
                 // later MouseEnter.
-                chd.Width = chd.Height = DefaultWidthHeight;
+                button.Width = button.Height = DefaultWidthHeight;
 
                 switch (Orientation)
                 {
                     case DockOrientation.Bottom:
-                        chd.VerticalAlignment = VerticalAlignment.Bottom;
-                        chd.HorizontalAlignment = HorizontalAlignment.Center;
-                        chd.SetValue(Grid.RowProperty, buttonIndex);
-                        chd.SetValue(Grid.ColumnProperty, index);
+                        button.VerticalAlignment = VerticalAlignment.Bottom;
+                        button.HorizontalAlignment = HorizontalAlignment.Center;
+                        button.SetValue(Grid.RowProperty, sharedTrackIndex);
+                        button.SetValue(Grid.ColumnProperty, index);
                         // Each button gets one fixed 48-wide column, added in index order, so
                         // column i belongs to the button whose Grid.Column is i.
                         ColumnDefinition cd = new ColumnDefinition();
@@ -270,10 +268,10 @@ namespace YAOSXDockWannabe
                         break;
                     case DockOrientation.Left:
                     case DockOrientation.Right:
-                        chd.HorizontalAlignment = Orientation == DockOrientation.Right ? HorizontalAlignment.Right : HorizontalAlignment.Left;
-                        chd.VerticalAlignment = VerticalAlignment.Center;
-                        chd.SetValue(Grid.RowProperty, index);
-                        chd.SetValue(Grid.ColumnProperty, buttonIndex);
+                        button.HorizontalAlignment = Orientation == DockOrientation.Right ? HorizontalAlignment.Right : HorizontalAlignment.Left;
+                        button.VerticalAlignment = VerticalAlignment.Center;
+                        button.SetValue(Grid.RowProperty, index);
+                        button.SetValue(Grid.ColumnProperty, sharedTrackIndex);
                         RowDefinition rd = new RowDefinition();
                         rd.SetValue(RowDefinition.HeightProperty, new GridLength(DefaultWidthHeight));
                         
@@ -328,11 +326,11 @@ namespace YAOSXDockWannabe
 
             // This stays NOT_SET for a null sender. It is then never read, because every button
             // just returns to the default size.
-            int parentIx = NOT_SET;
+            int focusIndex = NOT_SET;
 
             /// If the call is made from <see cref="OnMouseEnter"/> or anything else but NULL then perform
             /// magnification.
-            if (sender != null) parentIx = (int)((Button)sender).GetValue(prop);
+            if (sender != null) focusIndex = (int)((Button)sender).GetValue(prop);
 
             foreach (var child in Dock.Children)
             {
@@ -352,15 +350,13 @@ namespace YAOSXDockWannabe
                     // The closer the index of the current item to the index of the item in focus
                     // the more is the magnification.
                     int ix = (int)button.GetValue(prop);
-                    ix = Math.Abs(parentIx - ix);
+                    ix = Math.Abs(focusIndex - ix);
 
-                    double w;
                     // The distance from the hovered button picks the multiplier, and past the end
                     // of ScaleMultipliers the factor is 1. With 48 and the hovered button at index
                     // 4, index 4 becomes 144, indexes 3 and 5 become 96, 2 and 6 about 80.2, 1 and
                     // 7 about 64.3, and the rest stay 48.
-                    button.Height = w = DefaultWidthHeight * (ix < ScaleMultipliers.Length ? ScaleMultipliers[ix] : 1);
-                    button.Width = w;
+                    button.Height = button.Width = DefaultWidthHeight * (ix < ScaleMultipliers.Length ? ScaleMultipliers[ix] : 1);
                 }
                 else
                 {
