@@ -142,10 +142,10 @@ namespace YAOSXDockWannabe
                     DockBackground.SetValue(Grid.ColumnProperty, 0);
                     break;
             }
-            // x stays 0 and acts as the single cross-axis row or column; y counts buttons and
-            // becomes each one's cell index along the dock.
-            int x = 0;
-            int y = 0;
+            // sharedTrackIndex stays 0 and acts as the single cross-axis row or column; index counts
+            // buttons and becomes each one's cell index along the dock.
+            int sharedTrackIndex = 0;
+            int index = 0;
             foreach (var item in Dock.Children)
             {
                 // Only buttons are laid out; the background rectangle shares the Grid but is
@@ -158,8 +158,8 @@ namespace YAOSXDockWannabe
                     case DockOrientation.Bottom:
                         btn.VerticalAlignment = VerticalAlignment.Bottom;
                         btn.HorizontalAlignment = HorizontalAlignment.Stretch;
-                        btn.SetValue(Grid.RowProperty, x);
-                        btn.SetValue(Grid.ColumnProperty, y);
+                        btn.SetValue(Grid.RowProperty, sharedTrackIndex);
+                        btn.SetValue(Grid.ColumnProperty, index);
                         ColumnDefinition column= new ColumnDefinition();
                         column.SetValue(ColumnDefinition.WidthProperty,new GridLength(DefaultWidthHeight));
                         Dock.ColumnDefinitions.Add(column);
@@ -168,21 +168,21 @@ namespace YAOSXDockWannabe
                     case DockOrientation.Right:
                         btn.HorizontalAlignment = Orientation==DockOrientation.Right? HorizontalAlignment.Right:HorizontalAlignment.Left;
                         btn.VerticalAlignment = VerticalAlignment.Stretch;
-                        btn.SetValue(Grid.RowProperty, y);
-                        btn.SetValue(Grid.ColumnProperty, x);
+                        btn.SetValue(Grid.RowProperty, index);
+                        btn.SetValue(Grid.ColumnProperty, sharedTrackIndex);
                         RowDefinition row = new RowDefinition();
                         row.SetValue(RowDefinition.HeightProperty, new GridLength(DefaultWidthHeight));
                         Dock.RowDefinitions.Add(row);
                         break;
                 }
-                y++;
+                index++;
             }
             if (Orientation == DockOrientation.Bottom)
             {
                 DockBackground.SetValue(Grid.RowSpanProperty, 1);
-                // After the loop y equals the button count, so the background spans every cell, 10
-                // with the current icon set.
-                DockBackground.SetValue(Grid.ColumnSpanProperty, y);
+                // After the loop index equals the button count, so the background spans every cell,
+                // 10 with the current icon set.
+                DockBackground.SetValue(Grid.ColumnSpanProperty, index);
                 // The background is 10 pixels thicker than a resting icon so it frames the row
                 // when nothing is enlarged.
                 DockBackground.Height = DefaultWidthHeight+10;
@@ -192,7 +192,7 @@ namespace YAOSXDockWannabe
             }
             else
             {
-                DockBackground.SetValue(Grid.RowSpanProperty, y);
+                DockBackground.SetValue(Grid.RowSpanProperty, index);
                 DockBackground.SetValue(Grid.ColumnSpanProperty, 1);
                 DockBackground.Width = DefaultWidthHeight+10;
                 DockBackground.Height = double.NaN;
