@@ -11,7 +11,7 @@ using Xunit;
 
 namespace YAOSXDockWannabe.Tests
 {
-    /// <summary>Each test starts 001's dock in the stand-in plug-in host and drives it by the host's commands (shared/jobs.md, section 001).</summary>
+    /// <summary>Each test starts 001's dock in the stand-in plug-in host and drives it by the host's commands.</summary>
     public class DockTests
     {
         private readonly StringWriter output = new StringWriter();
